@@ -1,0 +1,46 @@
+using UnityEngine;
+
+public class ItemList : MonoBehaviour {
+
+	public enum item_type {Totem, Chest, Heart, Grail};
+	public item_type Item;
+
+	private Vector3 start_pos;
+
+	private GameObject startSpawn;
+	private GameObject[] spawnpoints;
+
+	// Use this for initialization
+	void Start () {
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		// Below y -30 the item is treated as fallen; the carrier is cleared first so they stop
+		// holding it.
+		if(transform.position.y < -30) { 
+			if(GetComponent<Interact_Handler>().ishold){
+				GetComponent<Interact_Handler>().removeInventory(GetComponent<Interact_Handler>().Daddy);
+			}
+			Respawn();
+		}
+	}
+
+	/// <summary>
+	/// Requires at least one object tagged Spawns, otherwise the index range is empty.
+	/// </summary>
+	void Awake() {
+		spawnpoints = GameObject.FindGameObjectsWithTag ("Spawns");
+		startSpawn = spawnpoints [Random.Range (0, spawnpoints.Length)];
+		start_pos = new Vector3 (startSpawn.transform.position.x, startSpawn.transform.position.y, startSpawn.transform.position.z);
+		transform.position = start_pos;
+	}
+
+	public void Respawn() {
+		spawnpoints = GameObject.FindGameObjectsWithTag ("Spawns");
+		startSpawn = spawnpoints [Random.Range (0, spawnpoints.Length)];
+		start_pos = new Vector3 (startSpawn.transform.position.x, startSpawn.transform.position.y, startSpawn.transform.position.z);
+		transform.position = start_pos;
+	}
+
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class ScoreScript : MonoBehaviour {
+
+	public GameObject g;
+	private Player_Movement ply;
+	private string score;
+
+	void Awake() 
+	{
+		ply = g.GetComponent<Player_Movement>();
+	}
+	
+	void Update() 
+	{
+		// Text refreshes every frame from the linked player's score.
+		score = ply.score + "";
+		GetComponent<UnityEngine.UI.Text>().text = score;
+	}
+}
