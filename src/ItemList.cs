@@ -21,6 +21,7 @@ public class ItemList : MonoBehaviour {
 		if(transform.position.y < -30) { 
 			if(GetComponent<Interact_Handler>().ishold){
 				GetComponent<Interact_Handler>().removeInventory(GetComponent<Interact_Handler>().Daddy);
+				GetComponent<Interact_Handler>().ishold = false;
 			}
 			Respawn();
 		}

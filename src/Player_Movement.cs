@@ -136,11 +136,10 @@ public class Player_Movement : MonoBehaviour {
 		if(lStick != Vector2.zero) {
 			ani.SetFloat("MoveSpeed", speed);
 			transform.rotation = Quaternion.LookRotation(temp);
+			// lastdir sets both dropped item and punch direction.
+			lastdir = temp;
 			if (hasTreasure) {
 				Inventory.transform.rotation = Quaternion.LookRotation(temp);
-				// lastdir updates only while carrying, and it sets both dropped item and punch
-				// direction.
-				lastdir = temp;
 			}
 		}
 		else{

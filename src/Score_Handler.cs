@@ -27,9 +27,9 @@ public class Score_Handler : MonoBehaviour {
 	}
 
 	void OnTriggerEnter(Collider other){
-		// Assumes every object entering is a named player with Player_Movement.
+		// Only a named player with Player_Movement can score.
 		GameObject p = GameObject.Find (other.name);
-		if(p.GetComponent<Player_Movement>().hasTreasure) {
+		if(p.GetComponent<Player_Movement>() && p.GetComponent<Player_Movement>().hasTreasure) {
 			if(checkTreasure(p, p.GetComponent<Player_Movement>().Inventory)) {
 				// A correct delivery gives 100 points, then loads scene 0.
 				p.GetComponent<Player_Movement>().score += 100;

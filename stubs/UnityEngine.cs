@@ -129,7 +129,7 @@ namespace UnityEngine {
 	}
 
 	[Flags]
-	public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionZ = 8, FreezeRotation = 112 }
+	public enum RigidbodyConstraints { FreezePositionX = 2, FreezePositionZ = 8, FreezeRotation = 112 }
 
 	// Mass 1.
 	public class Rigidbody : Component {
@@ -168,7 +168,7 @@ namespace UnityEngine {
 	}
 
 	public static class Physics {
-		// True where the segment meets a solid box; along an axis, as the game casts, the segment is its own bounds.
+		// True where the segment's bounds meet a solid box.
 		public static bool Raycast(Vector3 origin, Vector3 direction, float distance) {
 			direction.Normalize();
 			return Engine.All<Collider>().Any(c => !c.isTrigger && c.Overlaps(origin, origin + direction * distance));

@@ -104,6 +104,7 @@ public class GameTests {
 		Assert.Equal(0, Player(1).score);
 		Assert.Equal("Chest", Player(1).Inventory.name);
 		Assert.False(Application.isLoadingLevel);
+		Assert.DoesNotContain("Exception", Run("0 0 0 X 15"));
 	}
 
 	[Fact]
@@ -168,5 +169,8 @@ public class GameTests {
 		Run("0 0 0 - 140");
 		Assert.Contains(At("Totem"), spawns);
 		Assert.Null(Player(1).Inventory);
+		Find("Player2").transform.position = Find("Totem").transform.position;
+		Run("1 0 0 - 1", "1 0 0 X 1");
+		Assert.NotNull(Player(2).Inventory);
 	}
 }
