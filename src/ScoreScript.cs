@@ -4,7 +4,6 @@ public class ScoreScript : MonoBehaviour {
 
 	public GameObject g;
 	private Player_Movement ply;
-	private string score;
 
 	void Awake() 
 	{
@@ -14,7 +13,6 @@ public class ScoreScript : MonoBehaviour {
 	void Update() 
 	{
 		// Text refreshes every frame from the linked player's score.
-		score = ply.score + "";
-		GetComponent<UnityEngine.UI.Text>().text = score;
+		GetComponent<UnityEngine.UI.Text>().text = ply.score + "";
 	}
 }
