@@ -5,8 +5,6 @@ public class ItemList : MonoBehaviour {
 	public enum item_type {Totem, Chest, Heart, Grail};
 	public item_type Item;
 
-	private Vector3 start_pos;
-
 	private GameObject startSpawn;
 	private GameObject[] spawnpoints;
 
@@ -33,15 +31,13 @@ public class ItemList : MonoBehaviour {
 	void Awake() {
 		spawnpoints = GameObject.FindGameObjectsWithTag ("Spawns");
 		startSpawn = spawnpoints [Random.Range (0, spawnpoints.Length)];
-		start_pos = new Vector3 (startSpawn.transform.position.x, startSpawn.transform.position.y, startSpawn.transform.position.z);
-		transform.position = start_pos;
+		transform.position = startSpawn.transform.position;
 	}
 
 	public void Respawn() {
 		spawnpoints = GameObject.FindGameObjectsWithTag ("Spawns");
 		startSpawn = spawnpoints [Random.Range (0, spawnpoints.Length)];
-		start_pos = new Vector3 (startSpawn.transform.position.x, startSpawn.transform.position.y, startSpawn.transform.position.z);
-		transform.position = start_pos;
+		transform.position = startSpawn.transform.position;
 	}
 
 }
