@@ -82,7 +82,7 @@ public class Player_Movement : MonoBehaviour {
 	}
 
 	private Vector2 lStick = Vector2.zero;
-	private Vector3 temp = Vector3.zero;
+	private Vector3 movedir = Vector3.zero;
 
 	void Update () {
 		if (score > leaderscore) {
@@ -101,10 +101,10 @@ public class Player_Movement : MonoBehaviour {
 		lStick.Normalize ();
 		// Stick axes map to world X and Z, then rotate -45 degrees about Y to suit an angled
 		// camera.
-		temp = new Vector3 (lStick.y, temp.y, -lStick.x);
-		temp.Normalize ();
+		movedir = new Vector3 (lStick.y, movedir.y, -lStick.x);
+		movedir.Normalize ();
 
-		temp = Quaternion.AngleAxis (-45f, Vector3.up) * temp;
+		movedir = Quaternion.AngleAxis (-45f, Vector3.up) * movedir;
 
 		if(p.GetButtonDown("A")) {
 			jump();
@@ -135,18 +135,18 @@ public class Player_Movement : MonoBehaviour {
 
 		if(lStick != Vector2.zero) {
 			ani.SetFloat("MoveSpeed", speed);
-			transform.rotation = Quaternion.LookRotation(temp);
+			transform.rotation = Quaternion.LookRotation(movedir);
 			// lastdir sets both dropped item and punch direction.
-			lastdir = temp;
+			lastdir = movedir;
 			if (hasTreasure) {
-				Inventory.transform.rotation = Quaternion.LookRotation(temp);
+				Inventory.transform.rotation = Quaternion.LookRotation(movedir);
 			}
 		}
 		else{
 			ani.SetFloat("MoveSpeed", 0);
 		}
 
-		rigidbody.velocity += temp*speed;
+		rigidbody.velocity += movedir*speed;
 
 		// Falling below -50 returns to the start and resets speed, which also undoes a treasure
 		// penalty.
